@@ -156,6 +156,8 @@ public class ChopperControls : MonoBehaviour
 
 
             AxisVert = CrossPlatformInputManager.GetAxis("Vertical");
+            AxisHor = CrossPlatformInputManager.GetAxis("Horizontal");
+            QuaternionsParent.Rotate(Vector3.up * AxisHor * RotateHor * RotateMultiplier * Time.deltaTime, Space.World);
 
             rb.AddForce(Vector3.up * Time.deltaTime * AxisVert * SpeedVert * SpeedMultiplier + QuaternionsParent.forward * sliderValue * Time.deltaTime * SpeedForward*SpeedMultiplier);
 

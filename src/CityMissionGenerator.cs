@@ -167,6 +167,7 @@ public class CityMissionGenerator : MonoBehaviour
     public void LoadCargo()
     {
         Debug.Log("I shouldn't be there!");
+        missionStatus = MissionStatus.FlyToUnloadArea;
         ui_PointingArrow.SetTarget();
     }
 
