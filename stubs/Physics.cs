@@ -116,7 +116,7 @@ namespace UnityEngine
                 for (int axis = 0; axis < 3; axis++)
                 {
                     float o = Axis(ray.origin, axis), d = Axis(ray.direction, axis), lo = Axis(min, axis), hi = Axis(max, axis);
-                    inside &= o > lo && o < hi;
+                    inside &= o >= lo && o <= hi;
                     if (Math.Abs(d) < 1e-8f) { if (o < lo || o > hi) far = -1f; continue; }
                     float t1 = (lo - o) / d, t2 = (hi - o) / d;
                     near = Math.Max(near, Math.Min(t1, t2));

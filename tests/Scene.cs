@@ -61,4 +61,48 @@ static class Scene
         menu.LosePanel.SetActive(false);
         return chopper;
     }
+
+    // The city scene: two helipads, two heavy cargo places, the mission generator with its texts,
+    // arrow and a blank heavy cargo; prestige is what the upgrade screen saved.
+    public static CityMissionGenerator City(int prestige = 3)
+    {
+        Chopper(10f);
+        PlayerPrefs.SetInt("upgrade_0_4", prestige);
+        Box(Make("Ground", new Vector3(0f, -0.5f, 0f)), new Vector3(1000f, 1f, 1000f));
+        Place("Hospital", new Vector3(60f, 0f, 0f), "Helipad");
+        Place("Harbour", new Vector3(-40f, 0f, 80f), "Helipad");
+        Place("Rail Yard", new Vector3(80f, 0f, 90f), "HeavyCargoLoadingPlace");
+        Place("Steel Works", new Vector3(-90f, 0f, -60f), "HeavyCargoLoadingPlace");
+        Make("Hook", new Vector3(0f, 6f, 0f), "Hook", GameManager.instance.Player.transform).AddComponent<BoxCollider>().isTrigger = true;
+
+        CityMissionGenerator missions = Make("CityMissionGenerator", Vector3.zero).AddComponent<CityMissionGenerator>();
+        missions.MissionInfos = new UI_SetMissionInfoText[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject info = Make("Info", Vector3.zero);
+            info.AddComponent<Text>();
+            missions.MissionInfos[i] = info.AddComponent<UI_SetMissionInfoText>();
+        }
+        missions.ui_PointingArrow = Make("Arrow", Vector3.zero).AddComponent<UI_PointingArrow>();
+        GameObject prefabs = Make("Prefabs", Vector3.zero);
+        prefabs.SetActive(false);
+        GameObject cargo = Make("Cargo", Vector3.zero, parent: prefabs.transform);
+        cargo.AddComponent<Rigidbody>().isKinematic = true;
+        cargo.AddComponent<ConfigurableJoint>();
+        cargo.AddComponent<BigCargo>();
+        Box(Make("Box", Vector3.zero, parent: cargo.transform), new Vector3(3f, 2f, 6f));
+        missions.HeavyCargoPrefabs = new GameObject[14];
+        for (int i = 0; i < 14; i++) missions.HeavyCargoPrefabs[i] = cargo;
+        Host.Frame(0.02f);
+        return missions;
+    }
+
+    static void Place(string name, Vector3 position, string tag)
+    {
+        GameObject place = Make(name, position, tag);
+        Box(place, new Vector3(10f, 30f, 10f), true);
+        LoadingPlace loadingPlace = place.AddComponent<LoadingPlace>();
+        loadingPlace.LocationName = name;
+        loadingPlace.Difficulty = 2f;
+    }
 }
