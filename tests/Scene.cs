@@ -26,7 +26,7 @@ static class Scene
 
     public static void Run(float seconds)
     {
-        for (float t = 0f; t < seconds; t += 0.02f) Host.Frame(0.02f);
+        for (int frame = 0; frame < (int)(seconds * 50f + 0.5f); frame++) Host.Frame(0.02f);
     }
 
     // An empty scene with the player's helicopter at the given height, GameManager and MenuManagerCity.
@@ -104,5 +104,43 @@ static class Scene
         LoadingPlace loadingPlace = place.AddComponent<LoadingPlace>();
         loadingPlace.LocationName = name;
         loadingPlace.Difficulty = 2f;
+    }
+
+    // The fire scene: a weak and a strong fire as templates, the generator with its bar, timer and
+    // texts, and one water cannon whose helper reaches (0, 40, 30).
+    public static FireMissionGenerator Fire()
+    {
+        ChopperControls chopper = Chopper(60f);
+        FireMissionGenerator fires = Make("FireMissionGenerator", Vector3.zero).AddComponent<FireMissionGenerator>();
+        fires.PossibleFireSingles = new[] { FireTemplate("Town Hall", 3f, new Vector3(100f, 0f, 100f)), FireTemplate("Old Mill", 0.5f, new Vector3(0f, 40f, 30f)) };
+        fires.MissionInfos = new[] { Make("Info", Vector3.zero).AddComponent<Text>().gameObject.AddComponent<UI_SetMissionInfoText>() };
+        fires.ui_PointingArrow = Make("Arrow", Vector3.zero).AddComponent<UI_PointingArrow>();
+        fires.FireIntensityBar = Make("FireIntensityBar", Vector3.zero);
+        fires.FireBar = fires.FireIntensityBar.AddComponent<Image>();
+        fires.FireTimer = Make("FireTimer", Vector3.zero);
+        fires.FireTimer.AddComponent<Text>();
+        fires.ui_Timer = fires.FireTimer.AddComponent<UI_Timer>();
+
+        WaterBeam beam = Make("WaterBeam", Vector3.zero).AddComponent<WaterBeam>();
+        beam.partSyst = beam.gameObject.AddComponent<ParticleSystem>();
+        beam.MyButton = Make("WaterButton", Vector3.zero).AddComponent<Image>();
+        beam.WaterHelper = Make("WaterHelper", new Vector3(0f, 40f, 30f), parent: chopper.transform);
+        beam.WaterHelper.AddComponent<WaterHelper>();
+        Box(beam.WaterHelper, Vector3.one, true);
+        beam.WaterHelper.SetActive(false);
+        fires.waterBeams = new[] { beam };
+        Host.Frame(0.02f);
+        return fires;
+    }
+
+    static FireSingle FireTemplate(string place, float power, Vector3 position)
+    {
+        GameObject fire = Make("Fire", position, "Fire");
+        Box(fire, new Vector3(4f, 4f, 4f), true);
+        FireSingle single = fire.AddComponent<FireSingle>();
+        single.PlaceName = place;
+        single.power = power;
+        fire.SetActive(false);
+        return single;
     }
 }
