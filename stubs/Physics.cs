@@ -89,7 +89,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform => collider.transform;
     }
@@ -124,7 +123,7 @@ namespace UnityEngine
                 }
                 if (inside || near > far || near > best) continue;
                 best = near;
-                hitInfo = new RaycastHit { point = ray.origin + ray.direction * near, distance = near, collider = box };
+                hitInfo = new RaycastHit { point = ray.origin + ray.direction * near, collider = box };
             }
             return hitInfo.collider != null;
         }
