@@ -40,7 +40,6 @@ namespace UnityEngine
                 if (!(pair.Key is Component)) continue;
                 foreach (FieldInfo field in pair.Key.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
-                    if (field.IsInitOnly) continue;
                     object value = field.GetValue(pair.Key);
                     if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
                     field.SetValue(pair.Value, value);
