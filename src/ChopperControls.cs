@@ -126,7 +126,7 @@ public class ChopperControls : MonoBehaviour
 
             if (OnTheHelipad)
             {
-                sliderValue = 0f;
+                sliderValueBeforeDeadZone = 0f;
             }
             else
             {

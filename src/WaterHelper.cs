@@ -39,6 +39,12 @@ public class WaterHelper : MonoBehaviour
         }
     }
 
+    // Turned off inside a fire, or with the fire put out, no exit comes: the next watering starts clean.
+    private void OnDisable()
+    {
+        DestroyingFire = false;
+    }
+
 
 
 }

@@ -89,7 +89,12 @@ namespace UnityEngine
 
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public void SetActive(bool value) { activeSelf = value; }
+        public void SetActive(bool value)
+        {
+            bool wasActive = activeInHierarchy;
+            activeSelf = value;
+            if (wasActive && !value) Host.Disable(this);
+        }
         public bool CompareTag(string tag) => this.tag == tag;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

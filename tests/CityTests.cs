@@ -73,16 +73,21 @@ public class CityTests
     }
 
     [Fact]
-    public void NoFuelBurnsOnAHelipad()
+    public void NoFuelBurnsAndTheSliderGivesNoPushOnAHelipad()
     {
         CityMissionGenerator missions = Scene.City();
         ChopperControls chopper = ChopperControls.instance;
+        chopper.slider.value = 10f;
+        Scene.Run(2f);
+        chopper.slider.value = 0f;
         chopper.transform.position = missions.AvailableCargo[0].LoadHere.position;
         Scene.Run(0.1f);
+        chopper.GetComponent<Rigidbody>().velocity = Vector3.zero;
         float fuel = chopper.Fuel;
         Scene.Run(1f);
         Assert.True(chopper.OnTheHelipad);
         Assert.Equal(fuel, chopper.Fuel);
+        Assert.Equal(0f, chopper.GetComponent<Rigidbody>().velocity.magnitude);
     }
 
     [Fact]

@@ -100,6 +100,16 @@ public class FireTests
         Assert.InRange(fires.FireBar.fillAmount, 0.4f, 0.6f);
         Assert.True(fires.SelectedFireSingle.gameObject.activeSelf);
 
+        // Turned off inside the fire and on again far from it, the cannon waters nothing.
+        Transform player = ChopperControls.instance.transform;
+        fires.waterBeams[0].BTN_PressWaterCannon();
+        player.position += new Vector3(200f, 0f, 0f);
+        Scene.Run(0.1f);
+        fires.waterBeams[0].BTN_PressWaterCannon();
+        Scene.Run(0.5f);
+        Assert.InRange(fires.FireBar.fillAmount, 0.4f, 0.6f);
+        player.position -= new Vector3(200f, 0f, 0f);
+
         Scene.Run(0.5f);
         Assert.False(fires.SelectedFireSingle.gameObject.activeSelf);
         Assert.False(fires.waterBeams[0].WaterHelper.activeSelf);
