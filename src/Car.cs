@@ -166,8 +166,7 @@ public class Car : MonoBehaviour
                     current_wp = PoliceMissionGenerator.instance.wp[Random.Range(0, PoliceMissionGenerator.instance.wp.Length)].transform;
 
                 }
-                Transform next_wp = current_wp.GetComponent<WP>().next_wps[i].transform;
-                current_wp = next_wp;
+                current_wp = current_wp.GetComponent<WP>().next_wps[i].transform;
                 agent.SetDestination(current_wp.position);
             }
 
